@@ -805,7 +805,7 @@ namespace SmartCart
 				if (this.configuration.appearance == "Rubriker")
 				{
 					PictureBox pb2 = new PictureBox();
-					pb2.Image = new Bitmap("\\Program Files\\SmartCart\\icons\\" + category.image);
+					pb2.Image = new Bitmap(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "icons", category.image));
 					pb2.Size = new Size(16,16);
 					pb2.Location = new Point(left - 25, top);
 					pb2.Visible = true;
@@ -858,7 +858,7 @@ namespace SmartCart
 						lblname.BackColor = Color.FromArgb(rgb[0], rgb[1], rgb[2]);
 
 						PictureBox pb = new PictureBox();
-						pb.Image = new Bitmap("\\Program Files\\SmartCart\\icons\\" + category.image);
+						pb.Image = new Bitmap(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "icons", category.image));
 						pb.Size = new Size(16,16);
 						pb.Location = new Point(left - 25, top);
 						pb.Visible = true;

@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SmartCart.Tests
+{
+	/// <summary>
+	/// Each job of SmartCart, started as Program starts it, through the form's own controls.
+	/// The data files in the program's folder are put back after each test.
+	/// </summary>
+	public class JobTests : IDisposable
+	{
+		private static readonly string[] files = { "configuration.xml", "shoplists.xml", "productlist.xml", "statistics.xml" };
+		private Dictionary<string, byte[]> saved = new Dictionary<string, byte[]>();
+		private SmartCart form;
+
+		public JobTests()
+		{
+			foreach (string file in files)
+			{
+				this.saved[file] = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file));
+			}
+			this.Start();
+		}
+
+		public void Dispose()
+		{
+			this.form.Dispose();
+			foreach (string file in files)
+			{
+				File.WriteAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), this.saved[file]);
+			}
+		}
+
+		private void Start()
+		{
+			this.form = new SmartCart();
+			this.form.Show();
+		}
+
+		private void Restart()
+		{
+			this.form.Close();
+			this.form.Dispose();
+			this.Start();
+		}
+
+		private T Find<T>(string name) where T : Control
+		{
+			return (T)this.form.Controls.Find(name, true)[0];
+		}
+
+		private void Click(string name)
+		{
+			this.Find<Button>(name).PerformClick();
+		}
+
+		private void Raise(Control control, string method, EventArgs e)
+		{
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+		}
+
+		private void Press(Keys key)
+		{
+			this.Raise(this.form, "OnKeyDown", new KeyEventArgs(key));
+		}
+
+		/// <summary>
+		/// The tabs get focus, as with F1 or a tab click.
+		/// </summary>
+		private void Shop()
+		{
+			this.Raise(this.Find<TabControl>("Modes"), "OnGotFocus", EventArgs.Empty);
+		}
+
+		private void AddList(string name)
+		{
+			this.Press(Keys.F2);
+			this.Click("buttonAdd");
+			this.Click("buttonAddList");
+			this.Find<TextBox>("textBoxList").Text = name;
+			this.Click("buttonListAdd");
+			this.Click("buttonCancel");
+		}
+
+		private void AddProduct(string list, string category, string product, int amount)
+		{
+			this.Click("buttonAdd");
+			this.Find<ComboBox>("comboList").SelectedItem = list;
+			this.Find<ComboBox>("comboCategory").SelectedItem = category;
+			this.Find<ComboBox>("comboProducts").SelectedItem = product;
+			this.Find<NumericUpDown>("numericUpDown").Value = amount;
+			this.Click("buttonOK");
+			this.Click("buttonCancel");
+		}
+
+		private TreeNode Node(params string[] path)
+		{
+			TreeNodeCollection nodes = this.Find<TreeView>("treeOrg").Nodes;
+			TreeNode node = null;
+			foreach (string text in path)
+			{
+				node = nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == text);
+				if (node == null)
+				{
+					return null;
+				}
+				nodes = node.Nodes;
+			}
+			return node;
+		}
+
+		private List<Label> ShoppingLabels()
+		{
+			return this.Find<TabPage>("tabHandla").Controls.OfType<Label>().OrderBy(l => l.Top).ThenBy(l => l.Left).ToList();
+		}
+
+		private string Texts(IEnumerable<Control> controls)
+		{
+			return string.Join(",", controls.Select(c => c.Text));
+		}
+
+		[Fact]
+		public void J1_StartLoadsConfigurationAndCatalogue()
+		{
+			Assert.Equal("Normal", this.Find<ComboBox>("comboTextSize").SelectedItem);
+			Assert.Equal("Svenska", this.Find<ComboBox>("comboLanguage").SelectedItem);
+			Assert.Equal("Ikoner", this.Find<ComboBox>("comboAppearance").SelectedItem);
+			Assert.Equal("Bokstav", this.Find<ComboBox>("comboSortBy").SelectedItem);
+			Assert.Contains("Mejeri", this.Find<ComboBox>("comboCategory").Items.Cast<string>());
+			Assert.Equal(this.Find<ComboBox>("comboCategory").Items.Cast<string>(), this.Find<ComboBox>("comboCategory2").Items.Cast<string>());
+		}
+
+		[Fact]
+		public void J2_ShoppingViewShowsActiveListWithIcons()
+		{
+			this.AddList("Veckan");
+			this.AddProduct("Veckan", "Frukt och grönt", "Bananer", 2);
+			this.AddProduct("Veckan", "Bröd", "Limpa", 1);
+			this.Shop();
+			List<Label> labels = this.ShoppingLabels();
+			Assert.Equal("1,Limpa,2,Bananer", this.Texts(labels));
+			Assert.Equal(System.Drawing.Color.FromArgb(245, 222, 179), labels[1].BackColor);
+			Assert.Equal(12, labels[1].Font.Size);
+			Assert.Equal(2, this.Find<TabPage>("tabHandla").Controls.OfType<PictureBox>().Count());
+			Assert.Equal("Limpa,Bananer", string.Join(",", this.Find<TabPage>("tabHandla").Controls.OfType<CheckBox>().OrderBy(c => c.Top).Select(c => c.Name)));
+		}
+
+		[Fact]
+		public void J3_J4_MarkBoughtAddsToMonthlyCost()
+		{
+			this.AddList("Veckan");
+			this.AddProduct("Veckan", "Mejeri", "Mjölk", 2);
+			this.Shop();
+			CheckBox bought = this.Find<CheckBox>("Mjölk");
+			bought.Checked = true;
+			this.Shop();
+			ListBox statistics = this.Find<ListBox>("listStatistics");
+			Assert.Equal(12, statistics.Items.Count);
+			Assert.EndsWith(DateTime.Now.Year + " = 28", statistics.Items[DateTime.Now.Month - 1].ToString());
+			this.Find<CheckBox>("Mjölk").Checked = false;
+			this.Shop();
+			Assert.EndsWith(" = 0", statistics.Items[DateTime.Now.Month - 1].ToString());
+		}
+
+		[Fact]
+		public void J5_J7_AddProductShowsInTreeOnceAndAmountIsThatListsAlone()
+		{
+			this.AddList("Veckan");
+			this.AddList("Fest");
+			this.AddProduct("Veckan", "Mejeri", "Ost", 3);
+			this.AddProduct("Veckan", "Mejeri", "Ost", 5);
+			this.AddProduct("Fest", "Mejeri", "Ost", 1);
+			Assert.Equal("Antal: 3,Pris: 80 kr", this.Texts(this.Node("Veckan", "Mejeri", "Ost").Nodes.Cast<TreeNode>().Select(n => new Label { Text = n.Text })));
+			Assert.Single(this.Node("Veckan", "Mejeri").Nodes);
+			Assert.NotNull(this.Node("Fest", "Mejeri", "Ost", "Antal: 1"));
+			this.AddList("Tom");
+			this.AddProduct("Tom", "Mejeri", null, 1);
+			Assert.Empty(this.Node("Tom").Nodes);
+		}
+	}
+}
