@@ -126,6 +126,11 @@ namespace SmartCart.Tests
 			return string.Join(",", controls.Select(c => c.Text));
 		}
 
+		private string Texts(TreeNode node)
+		{
+			return string.Join(",", node.Nodes.Cast<TreeNode>().Select(n => n.Text));
+		}
+
 		[Fact]
 		public void J1_StartLoadsConfigurationAndCatalogue()
 		{
@@ -177,12 +182,146 @@ namespace SmartCart.Tests
 			this.AddProduct("Veckan", "Mejeri", "Ost", 3);
 			this.AddProduct("Veckan", "Mejeri", "Ost", 5);
 			this.AddProduct("Fest", "Mejeri", "Ost", 1);
-			Assert.Equal("Antal: 3,Pris: 80 kr", this.Texts(this.Node("Veckan", "Mejeri", "Ost").Nodes.Cast<TreeNode>().Select(n => new Label { Text = n.Text })));
+			Assert.Equal("Antal: 3,Pris: 80 kr", this.Texts(this.Node("Veckan", "Mejeri", "Ost")));
 			Assert.Single(this.Node("Veckan", "Mejeri").Nodes);
 			Assert.NotNull(this.Node("Fest", "Mejeri", "Ost", "Antal: 1"));
 			this.AddList("Tom");
 			this.AddProduct("Tom", "Mejeri", null, 1);
 			Assert.Empty(this.Node("Tom").Nodes);
+		}
+
+		[Fact]
+		public void J6_NewListOnlyWithFreeNameAndFirstBecomesActive()
+		{
+			this.AddList("Veckan");
+			this.AddList("Fest");
+			this.AddList("Veckan");
+			this.AddList("");
+			Assert.Equal("Veckan,Fest", string.Join(",", this.Find<TreeView>("treeOrg").Nodes.Cast<TreeNode>().Select(n => n.Text)));
+			Assert.Equal(new[] { "Veckan", "Fest" }, this.Find<ComboBox>("comboList").Items.Cast<string>());
+			this.Shop();
+			Assert.Equal("Veckan", this.Find<ComboBox>("comboActiveList").SelectedItem);
+		}
+
+		[Fact]
+		public void J8_NewCatalogueProductOnlyWithFreeName()
+		{
+			this.Press(Keys.F2);
+			this.Click("buttonAdd");
+			this.Find<ComboBox>("comboCategory").SelectedItem = "Mejeri";
+			int before = this.Find<ComboBox>("comboProducts").Items.Count;
+			foreach (string name in new[] { "Grädde", "Grädde", "Ost", "" })
+			{
+				this.Click("buttonAddProduct");
+				this.Find<TextBox>("textBoxProduct").Text = name;
+				this.Find<ComboBox>("comboCategory2").SelectedItem = "Mejeri";
+				this.Click("buttonProductAdd");
+			}
+			Assert.Equal(before + 1, this.Find<ComboBox>("comboProducts").Items.Count);
+			Assert.Contains("Grädde", this.Find<ComboBox>("comboProducts").Items.Cast<string>());
+		}
+
+		[Fact]
+		public void J9_EditChangesOnlyThatListsProduct()
+		{
+			this.AddList("Veckan");
+			this.AddList("Fest");
+			this.AddProduct("Veckan", "Mejeri", "Ost", 3);
+			this.AddProduct("Fest", "Mejeri", "Ost", 1);
+			this.Find<TreeView>("treeOrg").SelectedNode = this.Node("Veckan", "Mejeri", "Ost", "Antal: 3");
+			this.Click("buttonEdit");
+			this.Find<NumericUpDown>("numericEditAmount").Value = 4;
+			this.Find<NumericUpDown>("numericEditPrice").Value = 75;
+			this.Click("buttonEditEdit");
+			this.Find<TreeView>("treeOrg").SelectedNode = this.Node("Fest", "Mejeri", "Ost");
+			this.Click("buttonEdit");
+			this.Find<NumericUpDown>("numericEditAmount").Value = 9;
+			this.Click("buttonEditCancel");
+			Assert.Equal("Antal: 4,Pris: 75 kr", this.Texts(this.Node("Veckan", "Mejeri", "Ost")));
+			Assert.Equal("Antal: 1,Pris: 80 kr", this.Texts(this.Node("Fest", "Mejeri", "Ost")));
+		}
+
+		[Fact]
+		public void J10_RemoveProductCategoryAndActiveList()
+		{
+			this.AddList("Veckan");
+			this.AddList("Fest");
+			this.AddProduct("Veckan", "Mejeri", "Ost", 1);
+			this.AddProduct("Veckan", "Bröd", "Limpa", 1);
+			this.AddProduct("Fest", "Bröd", "Knäckebröd", 2);
+			TreeView tree = this.Find<TreeView>("treeOrg");
+			this.Raise(tree, "OnGotFocus", EventArgs.Empty);
+			foreach (TreeNode node in new[] { this.Node("Veckan", "Mejeri", "Ost"), this.Node("Veckan", "Mejeri") })
+			{
+				tree.SelectedNode = node;
+				this.Click("buttonRemove");
+			}
+			this.Shop();
+			Assert.Equal("1,Limpa", this.Texts(this.ShoppingLabels()));
+			this.Raise(tree, "OnGotFocus", EventArgs.Empty);
+			tree.SelectedNode = this.Node("Veckan");
+			this.Click("buttonRemove");
+			this.Shop();
+			Assert.Equal("Fest", string.Join(",", tree.Nodes.Cast<TreeNode>().Select(n => n.Text)));
+			Assert.Equal("2,Knäckebröd", this.Texts(this.ShoppingLabels()));
+		}
+
+		[Fact]
+		public void J11_SettingsShapeShoppingViewAndAreKept()
+		{
+			this.AddList("Veckan");
+			this.AddList("Fest");
+			this.AddProduct("Fest", "Bröd", "Limpa", 1);
+			this.AddProduct("Fest", "Frukt och grönt", "Bananer", 2);
+			this.Shop();
+			this.Find<ComboBox>("comboActiveList").SelectedItem = "Fest";
+			this.Find<ComboBox>("comboTextSize").SelectedItem = "Stor";
+			this.Find<ComboBox>("comboAppearance").SelectedItem = "Rubriker";
+			this.Find<ComboBox>("comboSortBy").SelectedItem = "Hemköp";
+			this.Shop();
+			List<Label> labels = this.ShoppingLabels();
+			Assert.Equal("Frukt och grönt,2,Bananer,Bröd,1,Limpa", this.Texts(labels));
+			Assert.Equal(14, labels[0].Font.Size);
+			Assert.Equal(2, this.Find<TabPage>("tabHandla").Controls.OfType<PictureBox>().Count());
+			this.Restart();
+			Assert.Equal("Fest", this.Find<ComboBox>("comboActiveList").SelectedItem);
+			Assert.Equal("Stor", this.Find<ComboBox>("comboTextSize").SelectedItem);
+			Assert.Equal("Rubriker", this.Find<ComboBox>("comboAppearance").SelectedItem);
+			Assert.Equal("Hemköp", this.Find<ComboBox>("comboSortBy").SelectedItem);
+		}
+
+		[Fact]
+		public void J12_KeysShowShoppingAndOrganising()
+		{
+			TabControl modes = this.Find<TabControl>("Modes");
+			this.Press(Keys.F2);
+			Assert.Equal(2, modes.SelectedIndex);
+			this.Press(Keys.F1);
+			Assert.Equal(0, modes.SelectedIndex);
+		}
+
+		[Fact]
+		public void J13_ListsCatalogueAndStatisticsAreSavedAndLoaded()
+		{
+			this.AddList("Veckan");
+			this.AddProduct("Veckan", "Mejeri", "Mjölk", 2);
+			this.Find<TreeView>("treeOrg").SelectedNode = this.Node("Veckan", "Mejeri", "Mjölk");
+			this.Click("buttonEdit");
+			this.Find<NumericUpDown>("numericEditPrice").Value = 15;
+			this.Click("buttonEditEdit");
+			this.Click("buttonAdd");
+			this.Click("buttonAddProduct");
+			this.Find<TextBox>("textBoxProduct").Text = "Grädde";
+			this.Click("buttonProductAdd");
+			this.Shop();
+			this.Find<CheckBox>("Mjölk").Checked = true;
+			this.Shop();
+			this.Restart();
+			Assert.Equal("Antal: 2,Pris: 15 kr", this.Texts(this.Node("Veckan", "Mejeri", "Mjölk")));
+			Assert.True(this.Find<CheckBox>("Mjölk").Checked);
+			Assert.EndsWith(" = 30", this.Find<ListBox>("listStatistics").Items[DateTime.Now.Month - 1].ToString());
+			this.Find<ComboBox>("comboCategory").SelectedItem = "Frukt och grönt";
+			Assert.Contains("Grädde", this.Find<ComboBox>("comboProducts").Items.Cast<string>());
 		}
 	}
 }
