@@ -989,7 +989,7 @@ namespace SmartCart
 			this.comboProducts.Items.Clear();
 			foreach (Category cat in this.productlist.GetCategories())
 			{
-				if (cat.name == this.comboCategory.SelectedItem.ToString())
+				if (cat.name == (string)this.comboCategory.SelectedItem)
 				{
 					foreach (Product prod in cat.GetProducts())
 					{

@@ -208,8 +208,6 @@ namespace SmartCart.Tests
 		{
 			this.Press(Keys.F2);
 			this.Click("buttonAdd");
-			this.Find<ComboBox>("comboCategory").SelectedItem = "Mejeri";
-			int before = this.Find<ComboBox>("comboProducts").Items.Count;
 			foreach (string name in new[] { "Grädde", "Grädde", "Ost", "" })
 			{
 				this.Click("buttonAddProduct");
@@ -217,8 +215,8 @@ namespace SmartCart.Tests
 				this.Find<ComboBox>("comboCategory2").SelectedItem = "Mejeri";
 				this.Click("buttonProductAdd");
 			}
-			Assert.Equal(before + 1, this.Find<ComboBox>("comboProducts").Items.Count);
-			Assert.Contains("Grädde", this.Find<ComboBox>("comboProducts").Items.Cast<string>());
+			this.Find<ComboBox>("comboCategory").SelectedItem = "Mejeri";
+			Assert.Equal(new[] { "Mjölk", "Ost", "Smör", "Grädde" }, this.Find<ComboBox>("comboProducts").Items.Cast<string>());
 		}
 
 		[Fact]
