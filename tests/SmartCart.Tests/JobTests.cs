@@ -106,11 +106,7 @@ namespace SmartCart.Tests
 			TreeNode node = null;
 			foreach (string text in path)
 			{
-				node = nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == text);
-				if (node == null)
-				{
-					return null;
-				}
+				node = nodes.Cast<TreeNode>().First(n => n.Text == text);
 				nodes = node.Nodes;
 			}
 			return node;
@@ -126,9 +122,9 @@ namespace SmartCart.Tests
 			return string.Join(",", controls.Select(c => c.Text));
 		}
 
-		private string Texts(TreeNode node)
+		private string Texts(TreeNodeCollection nodes)
 		{
-			return string.Join(",", node.Nodes.Cast<TreeNode>().Select(n => n.Text));
+			return string.Join(",", nodes.Cast<TreeNode>().Select(n => n.Text));
 		}
 
 		[Fact]
@@ -182,9 +178,9 @@ namespace SmartCart.Tests
 			this.AddProduct("Veckan", "Mejeri", "Ost", 3);
 			this.AddProduct("Veckan", "Mejeri", "Ost", 5);
 			this.AddProduct("Fest", "Mejeri", "Ost", 1);
-			Assert.Equal("Antal: 3,Pris: 80 kr", this.Texts(this.Node("Veckan", "Mejeri", "Ost")));
+			Assert.Equal("Antal: 3,Pris: 80 kr", this.Texts(this.Node("Veckan", "Mejeri", "Ost").Nodes));
 			Assert.Single(this.Node("Veckan", "Mejeri").Nodes);
-			Assert.NotNull(this.Node("Fest", "Mejeri", "Ost", "Antal: 1"));
+			Assert.Equal("Antal: 1,Pris: 80 kr", this.Texts(this.Node("Fest", "Mejeri", "Ost").Nodes));
 			this.AddList("Tom");
 			this.AddProduct("Tom", "Mejeri", null, 1);
 			Assert.Empty(this.Node("Tom").Nodes);
@@ -197,7 +193,7 @@ namespace SmartCart.Tests
 			this.AddList("Fest");
 			this.AddList("Veckan");
 			this.AddList("");
-			Assert.Equal("Veckan,Fest", string.Join(",", this.Find<TreeView>("treeOrg").Nodes.Cast<TreeNode>().Select(n => n.Text)));
+			Assert.Equal("Veckan,Fest", this.Texts(this.Find<TreeView>("treeOrg").Nodes));
 			Assert.Equal(new[] { "Veckan", "Fest" }, this.Find<ComboBox>("comboList").Items.Cast<string>());
 			this.Shop();
 			Assert.Equal("Veckan", this.Find<ComboBox>("comboActiveList").SelectedItem);
@@ -235,8 +231,8 @@ namespace SmartCart.Tests
 			this.Click("buttonEdit");
 			this.Find<NumericUpDown>("numericEditAmount").Value = 9;
 			this.Click("buttonEditCancel");
-			Assert.Equal("Antal: 4,Pris: 75 kr", this.Texts(this.Node("Veckan", "Mejeri", "Ost")));
-			Assert.Equal("Antal: 1,Pris: 80 kr", this.Texts(this.Node("Fest", "Mejeri", "Ost")));
+			Assert.Equal("Antal: 4,Pris: 75 kr", this.Texts(this.Node("Veckan", "Mejeri", "Ost").Nodes));
+			Assert.Equal("Antal: 1,Pris: 80 kr", this.Texts(this.Node("Fest", "Mejeri", "Ost").Nodes));
 		}
 
 		[Fact]
@@ -245,22 +241,23 @@ namespace SmartCart.Tests
 			this.AddList("Veckan");
 			this.AddList("Fest");
 			this.AddProduct("Veckan", "Mejeri", "Ost", 1);
+			this.AddProduct("Veckan", "Mejeri", "Mjölk", 3);
 			this.AddProduct("Veckan", "Bröd", "Limpa", 1);
 			this.AddProduct("Fest", "Bröd", "Knäckebröd", 2);
 			TreeView tree = this.Find<TreeView>("treeOrg");
 			this.Raise(tree, "OnGotFocus", EventArgs.Empty);
-			foreach (TreeNode node in new[] { this.Node("Veckan", "Mejeri", "Ost"), this.Node("Veckan", "Mejeri") })
+			foreach (TreeNode node in new[] { this.Node("Veckan", "Mejeri", "Ost"), this.Node("Veckan", "Bröd") })
 			{
 				tree.SelectedNode = node;
 				this.Click("buttonRemove");
 			}
 			this.Shop();
-			Assert.Equal("1,Limpa", this.Texts(this.ShoppingLabels()));
+			Assert.Equal("3,Mjölk", this.Texts(this.ShoppingLabels()));
 			this.Raise(tree, "OnGotFocus", EventArgs.Empty);
 			tree.SelectedNode = this.Node("Veckan");
 			this.Click("buttonRemove");
 			this.Shop();
-			Assert.Equal("Fest", string.Join(",", tree.Nodes.Cast<TreeNode>().Select(n => n.Text)));
+			Assert.Equal("Fest", this.Texts(tree.Nodes));
 			Assert.Equal("2,Knäckebröd", this.Texts(this.ShoppingLabels()));
 		}
 
@@ -315,7 +312,7 @@ namespace SmartCart.Tests
 			this.Find<CheckBox>("Mjölk").Checked = true;
 			this.Shop();
 			this.Restart();
-			Assert.Equal("Antal: 2,Pris: 15 kr", this.Texts(this.Node("Veckan", "Mejeri", "Mjölk")));
+			Assert.Equal("Antal: 2,Pris: 15 kr", this.Texts(this.Node("Veckan", "Mejeri", "Mjölk").Nodes));
 			Assert.True(this.Find<CheckBox>("Mjölk").Checked);
 			Assert.EndsWith(" = 30", this.Find<ListBox>("listStatistics").Items[DateTime.Now.Month - 1].ToString());
 			this.Find<ComboBox>("comboCategory").SelectedItem = "Frukt och grönt";
