@@ -132,7 +132,7 @@ namespace SmartCart
 					categoryElement.GetAttribute("position"), categoryElement.GetAttribute("image"));
 				foreach (XmlElement productElement in categoryElement.SelectNodes("product"))
 				{
-					category.AddProduct(new Product(productElement.GetAttribute("name"), productElement.GetAttribute("amount"),
+					category.GetProducts().Add(new Product(productElement.GetAttribute("name"), productElement.GetAttribute("amount"),
 						productElement.GetAttribute("bought"), productElement.GetAttribute("price")));
 				}
 				shoplist.AddCategory(category);
