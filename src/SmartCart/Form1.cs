@@ -1542,6 +1542,7 @@ namespace SmartCart
 
 		private void comboActiveList_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			this.CheckBought();
 			foreach(Shoplist shop in this.shoplists)
 			{
 				if(shop.name == this.comboActiveList.SelectedItem.ToString())
@@ -1550,6 +1551,7 @@ namespace SmartCart
 					this.configuration.activeList = this.comboActiveList.SelectedItem.ToString();
 				}
 			}
+			this.CreateShoppingView();
 		}
 
 		private void comboLanguage_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -1591,6 +1593,7 @@ namespace SmartCart
 		}
 		private void SmartCart_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			this.CheckBought();
 			this.xmlHandler.ConfigurationToXml(this.configuration);
 			this.xmlHandler.ShoplistsToXml(this.shoplists);
 			this.xmlHandler.StatisticsToXml();

@@ -268,7 +268,9 @@ namespace SmartCart.Tests
 			this.AddList("Fest");
 			this.AddProduct("Fest", "Bröd", "Limpa", 1);
 			this.AddProduct("Fest", "Frukt och grönt", "Bananer", 2);
+			this.AddProduct("Veckan", "Bröd", "Limpa", 1);
 			this.Shop();
+			this.Find<CheckBox>("Limpa").Checked = true;
 			this.Find<ComboBox>("comboActiveList").SelectedItem = "Fest";
 			this.Find<ComboBox>("comboTextSize").SelectedItem = "Stor";
 			this.Find<ComboBox>("comboAppearance").SelectedItem = "Rubriker";
@@ -278,6 +280,8 @@ namespace SmartCart.Tests
 			Assert.Equal("Frukt och grönt,2,Bananer,Bröd,1,Limpa", this.Texts(labels));
 			Assert.Equal(14, labels[0].Font.Size);
 			Assert.Equal(2, this.Find<TabPage>("tabHandla").Controls.OfType<PictureBox>().Count());
+			Assert.False(this.Find<CheckBox>("Limpa").Checked);
+			Assert.EndsWith(" = 28", this.Find<ListBox>("listStatistics").Items[DateTime.Now.Month - 1].ToString());
 			this.Restart();
 			Assert.Equal("Fest", this.Find<ComboBox>("comboActiveList").SelectedItem);
 			Assert.Equal("Stor", this.Find<ComboBox>("comboTextSize").SelectedItem);
@@ -310,7 +314,6 @@ namespace SmartCart.Tests
 			this.Click("buttonProductAdd");
 			this.Shop();
 			this.Find<CheckBox>("Mjölk").Checked = true;
-			this.Shop();
 			this.Restart();
 			Assert.Equal("Antal: 2,Pris: 15 kr", this.Texts(this.Node("Veckan", "Mejeri", "Mjölk").Nodes));
 			Assert.True(this.Find<CheckBox>("Mjölk").Checked);
