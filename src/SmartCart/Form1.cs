@@ -741,17 +741,16 @@ namespace SmartCart
 			{
 				this.activeList = new Shoplist("tmp");
 			}
-			string textsize = this.configuration.textSize;
 			int left = 30;
 			int top = 5;
 			int height;
 			float textSize;
-			if (textsize == "Liten")
+			if (this.configuration.textSize == "Liten")
 			{
 				textSize = 10;
 				height = 16;
 			}
-			else if(textsize == "Normal")
+			else if(this.configuration.textSize == "Normal")
 			{
 				textSize = 12;
 				height = 20;
@@ -887,15 +886,12 @@ namespace SmartCart
 			foreach (Shoplist shoplist in this.shoplists)
 			{
 				this.treeOrg.Nodes.Add(new TreeNode(shoplist.name));
-				TreeNode tn = new TreeNode();
-				tn = this.treeOrg.Nodes[sn];
+				TreeNode tn = this.treeOrg.Nodes[sn];
 				int cn = 0;
 				foreach (Category category in shoplist.GetCategories())
 				{
 					tn.Nodes.Add(new TreeNode(category.name));
-					TreeNode tn1 = new TreeNode();
-					tn1 = tn.Nodes[cn];
-					int pn = 0;
+					TreeNode tn1 = tn.Nodes[cn];
 					foreach (Product product in category.GetProducts())
 					{
 						TreeNode tn2 = new TreeNode();
@@ -907,7 +903,6 @@ namespace SmartCart
 						tn2.Nodes.Add(tn3);
 						tn2.Nodes.Add(tn4);
 						tn1.Nodes.Add(tn2);
-						pn++;
 					}
 					cn++;
 				}
@@ -1412,8 +1407,7 @@ namespace SmartCart
 
 		private void buttonEdit_Click(object sender, System.EventArgs e)
 		{
-			TreeNode tn = new TreeNode();
-			tn = this.treeOrg.SelectedNode;
+			TreeNode tn = this.treeOrg.SelectedNode;
 			if (tn != null)
 			{
 				int level = this.NodeLevel(tn);
@@ -1430,8 +1424,7 @@ namespace SmartCart
 		
 		private void buttonRemove_Click(object sender, System.EventArgs e)
 		{
-			TreeNode tn = new TreeNode();
-			tn = this.treeOrg.SelectedNode;
+			TreeNode tn = this.treeOrg.SelectedNode;
 			if (tn != null)
 			{
 				int level = this.NodeLevel(tn);
