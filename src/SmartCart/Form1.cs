@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections.Generic;
@@ -899,7 +898,7 @@ namespace SmartCart
 						TreeNode tn3 = new TreeNode();
 						tn3.Text = "Antal: " + product.amount;
 						TreeNode tn4 = new TreeNode();
-						tn4.Text = "Pris: " + System.Convert.ToString(product.price) + " kr";
+						tn4.Text = "Pris: " + product.price + " kr";
 						tn2.Nodes.Add(tn3);
 						tn2.Nodes.Add(tn4);
 						tn1.Nodes.Add(tn2);
@@ -931,7 +930,7 @@ namespace SmartCart
 								if (prod.name == product)
 								{
 									this.numericEditAmount.Value = prod.amount;
-									this.numericEditPrice.Value = Convert.ToDecimal(prod.price);
+									this.numericEditPrice.Value = prod.price;
 									break;
 								}
 							}
@@ -1069,7 +1068,7 @@ namespace SmartCart
 			if (!exist)
 			{
 				Shoplist tmpShoplist = new Shoplist(shoplist);
-                if (this.shoplists.Count() == 0)
+                if (this.shoplists.Count == 0)
                 {
                     this.configuration.activeList = tmpShoplist.name;
                     this.activeList = tmpShoplist;
@@ -1496,9 +1495,9 @@ namespace SmartCart
 
 		private void buttonListAdd_Click(object sender, System.EventArgs e)
 		{
-			if (this.textBoxList.Text.ToString().Length > 0)
+			if (this.textBoxList.Text.Length > 0)
 			{
-				this.AddShoplist(this.textBoxList.Text.ToString());
+				this.AddShoplist(this.textBoxList.Text);
 				this.PopulateListCombo();
 				this.panelAddList.Hide();
 				this.panel2.Enabled = true;
@@ -1520,9 +1519,9 @@ namespace SmartCart
 
 		private void buttonProductAdd_Click(object sender, System.EventArgs e)
 		{
-			if (this.comboCategory2.SelectedItem != null && this.textBoxProduct.Text.ToString().Length > 0)
+			if (this.comboCategory2.SelectedItem != null && this.textBoxProduct.Text.Length > 0)
 			{
-				this.AddNewProduct(this.comboCategory2.SelectedItem.ToString(), this.textBoxProduct.Text.ToString());
+				this.AddNewProduct(this.comboCategory2.SelectedItem.ToString(), this.textBoxProduct.Text);
 				this.panelAddProduct.Hide();
 				this.panel2.Enabled = true;
 			}
