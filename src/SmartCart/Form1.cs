@@ -885,23 +885,23 @@ namespace SmartCart
 			foreach (Shoplist shoplist in this.shoplists)
 			{
 				this.treeOrg.Nodes.Add(new TreeNode(shoplist.name));
-				TreeNode tn = this.treeOrg.Nodes[sn];
+				TreeNode listNode = this.treeOrg.Nodes[sn];
 				int cn = 0;
 				foreach (Category category in shoplist.GetCategories())
 				{
-					tn.Nodes.Add(new TreeNode(category.name));
-					TreeNode tn1 = tn.Nodes[cn];
+					listNode.Nodes.Add(new TreeNode(category.name));
+					TreeNode categoryNode = listNode.Nodes[cn];
 					foreach (Product product in category.GetProducts())
 					{
-						TreeNode tn2 = new TreeNode();
-						tn2.Text = product.name;
-						TreeNode tn3 = new TreeNode();
-						tn3.Text = "Antal: " + product.amount;
-						TreeNode tn4 = new TreeNode();
-						tn4.Text = "Pris: " + product.price + " kr";
-						tn2.Nodes.Add(tn3);
-						tn2.Nodes.Add(tn4);
-						tn1.Nodes.Add(tn2);
+						TreeNode productNode = new TreeNode();
+						productNode.Text = product.name;
+						TreeNode amountNode = new TreeNode();
+						amountNode.Text = "Antal: " + product.amount;
+						TreeNode priceNode = new TreeNode();
+						priceNode.Text = "Pris: " + product.price + " kr";
+						productNode.Nodes.Add(amountNode);
+						productNode.Nodes.Add(priceNode);
+						categoryNode.Nodes.Add(productNode);
 					}
 					cn++;
 				}
@@ -917,15 +917,15 @@ namespace SmartCart
 			this.editShoplist = shoplist;
 			this.editCategory = category;
 			this.editProduct = product;
-			foreach (Shoplist shope in shoplists)
+			foreach (Shoplist shop in shoplists)
 			{
-				if (shope.name == shoplist)
+				if (shop.name == shoplist)
 				{
-					foreach (Category cate in shope.GetCategories())
+					foreach (Category cat in shop.GetCategories())
 					{
-						if (cate.name == category)
+						if (cat.name == category)
 						{
-							foreach (Product prod in cate.GetProducts())
+							foreach (Product prod in cat.GetProducts())
 							{
 								if (prod.name == product)
 								{
@@ -1104,12 +1104,12 @@ namespace SmartCart
 					{
 						if (prod.name == product)
 						{
-							foreach(Shoplist shope in shoplists)
+							foreach(Shoplist shop in shoplists)
 							{
-								if (shope.name == shoplist)
+								if (shop.name == shoplist)
 								{
 									bool catFound = false;
-									foreach (Category c in shope.GetCategories())
+									foreach (Category c in shop.GetCategories())
 									{
 										if (c.name == category)
 										{
@@ -1120,10 +1120,10 @@ namespace SmartCart
 									if(!catFound)
 									{
 										Category cat2 = new Category(cat.name, cat.color, cat.position.ToString(), cat.image);
-										shope.AddCategory(cat2);
+										shop.AddCategory(cat2);
 									}
 									bool prodFound = false;
-									foreach (Category c in shope.GetCategories())
+									foreach (Category c in shop.GetCategories())
 									{
 										if (c.name == category)
 										{
@@ -1140,7 +1140,7 @@ namespace SmartCart
 									}
 									if(!prodFound)
 									{
-										foreach (Category c in shope.GetCategories())
+										foreach (Category c in shop.GetCategories())
 										{
 											if (c.name == category)
 											{
@@ -1178,11 +1178,11 @@ namespace SmartCart
 		/// </param>
 		private void EditProduct(string amount, string price)
 		{
-			foreach (Shoplist shope in this.shoplists)
+			foreach (Shoplist shop in this.shoplists)
 			{
-				if (shope.name == this.editShoplist)
+				if (shop.name == this.editShoplist)
 				{
-					foreach (Category cat in shope.GetCategories())
+					foreach (Category cat in shop.GetCategories())
 					{
 						if (cat.name == this.editCategory)
 						{
@@ -1221,11 +1221,11 @@ namespace SmartCart
 		private void DeleteProduct(string shoplist, string category, string product)
 		{
 			Product tmpProduct = new Product("tmp", "0", "false", "0");
-			foreach (Shoplist shope in this.shoplists)
+			foreach (Shoplist shop in this.shoplists)
 			{
-				if (shope.name == shoplist)
+				if (shop.name == shoplist)
 				{
-					foreach (Category cat in shope.GetCategories())
+					foreach (Category cat in shop.GetCategories())
 					{
 						if (cat.name == category)
 						{
@@ -1258,11 +1258,11 @@ namespace SmartCart
 		private void DeleteCategory(string shoplist, string category)
 		{
 			Category tmpCategory = new Category("tmp", "0,0,0", "0", "tmp");
-			foreach (Shoplist shope in this.shoplists)
+			foreach (Shoplist shop in this.shoplists)
 			{
-				if (shope.name == shoplist)
+				if (shop.name == shoplist)
 				{
-					foreach (Category cat in shope.GetCategories())
+					foreach (Category cat in shop.GetCategories())
 					{
 						if (cat.name == category)
 						{
@@ -1270,7 +1270,7 @@ namespace SmartCart
 							break;
 						}
 					}
-					shope.DeleteCategory(tmpCategory);
+					shop.DeleteCategory(tmpCategory);
 					break;
 				}
 			}
@@ -1285,11 +1285,11 @@ namespace SmartCart
 		private void DeleteShoplist(string shoplist)
 		{
 			Shoplist tmpShoplist = new Shoplist("tmp");
-			foreach (Shoplist shope in this.shoplists)
+			foreach (Shoplist shop in this.shoplists)
 			{
-				if (shope.name == shoplist)
+				if (shop.name == shoplist)
 				{
-					tmpShoplist = shope;
+					tmpShoplist = shop;
 					break;
 				}
 			}
