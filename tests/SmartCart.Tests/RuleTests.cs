@@ -6,7 +6,7 @@ using Xunit;
 namespace SmartCart.Tests
 {
 	/// <summary>
-	/// The rules that the jobs rest on: the sort orders, the statistics and the copy that a category keeps.
+	/// The rules that the form rests on: the sort orders, the statistics and the copy that a category keeps.
 	/// </summary>
 	public class RuleTests
 	{

@@ -11,16 +11,16 @@ using Xunit;
 namespace SmartCart.Tests
 {
 	/// <summary>
-	/// Each job of SmartCart, started as Program starts it, through the form's own controls.
+	/// What a user does in SmartCart, started as Program starts it, through the form's own controls.
 	/// The data files in the program's folder are put back after each test.
 	/// </summary>
-	public class JobTests : IDisposable
+	public class FormTests : IDisposable
 	{
 		private static readonly string[] files = { "configuration.xml", "shoplists.xml", "productlist.xml", "statistics.xml" };
 		private Dictionary<string, byte[]> saved = new Dictionary<string, byte[]>();
 		private SmartCart form;
 
-		public JobTests()
+		public FormTests()
 		{
 			foreach (string file in files)
 			{
@@ -128,7 +128,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J1_StartLoadsConfigurationAndCatalogue()
+		public void StartLoadsConfigurationAndCatalogue()
 		{
 			Assert.Equal("Normal", this.Find<ComboBox>("comboTextSize").SelectedItem);
 			Assert.Equal("Svenska", this.Find<ComboBox>("comboLanguage").SelectedItem);
@@ -139,7 +139,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J2_ShoppingViewShowsActiveListWithIcons()
+		public void ShoppingViewShowsActiveListWithIcons()
 		{
 			this.AddList("Veckan");
 			this.AddProduct("Veckan", "Frukt och grönt", "Bananer", 2);
@@ -154,7 +154,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J3_J4_MarkBoughtAddsToMonthlyCost()
+		public void MarkBoughtAddsToMonthlyCost()
 		{
 			this.AddList("Veckan");
 			this.AddProduct("Veckan", "Mejeri", "Mjölk", 2);
@@ -171,7 +171,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J5_J7_AddProductShowsInTreeOnceAndAmountIsThatListsAlone()
+		public void AddProductShowsInTreeOnceAndAmountIsThatListsAlone()
 		{
 			this.AddList("Veckan");
 			this.AddList("Fest");
@@ -187,7 +187,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J6_NewListOnlyWithFreeNameAndFirstBecomesActive()
+		public void NewListOnlyWithFreeNameAndFirstBecomesActive()
 		{
 			this.AddList("Veckan");
 			this.AddList("Fest");
@@ -200,7 +200,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J8_NewCatalogueProductOnlyWithFreeName()
+		public void NewCatalogueProductOnlyWithFreeName()
 		{
 			this.Press(Keys.F2);
 			this.Click("buttonAdd");
@@ -216,7 +216,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J9_EditChangesOnlyThatListsProduct()
+		public void EditChangesOnlyThatListsProduct()
 		{
 			this.AddList("Veckan");
 			this.AddList("Fest");
@@ -236,7 +236,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J10_RemoveProductCategoryAndActiveList()
+		public void RemoveProductCategoryAndActiveList()
 		{
 			this.AddList("Veckan");
 			this.AddList("Fest");
@@ -262,7 +262,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J11_SettingsShapeShoppingViewAndAreKept()
+		public void SettingsShapeShoppingViewAndAreKept()
 		{
 			this.AddList("Veckan");
 			this.AddList("Fest");
@@ -290,7 +290,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J12_KeysShowShoppingAndOrganising()
+		public void KeysShowShoppingAndOrganising()
 		{
 			TabControl modes = this.Find<TabControl>("Modes");
 			this.Press(Keys.F2);
@@ -300,7 +300,7 @@ namespace SmartCart.Tests
 		}
 
 		[Fact]
-		public void J13_ListsCatalogueAndStatisticsAreSavedAndLoaded()
+		public void ListsCatalogueAndStatisticsAreSavedAndLoaded()
 		{
 			this.AddList("Veckan");
 			this.AddProduct("Veckan", "Mejeri", "Mjölk", 2);
